@@ -1,0 +1,11 @@
+namespace Entities
+{
+    public class Categories
+    {
+        public Categories()
+        {
+        }
+
+        public virtual int CategoryID { get; set; }
+    }
+}
