@@ -2,10 +2,6 @@ namespace Entities
 {
     public class Categories
     {
-        public Categories()
-        {
-        }
-
         public virtual int CategoryID { get; set; }
     }
 }

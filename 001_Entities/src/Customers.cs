@@ -5,10 +5,6 @@ namespace Entities
 {
     public class Customers
     {
-        public Customers()
-        {
-        }
-
         public virtual string CustomerID { get; set; }
 
         public virtual ICollection<Orders> Orders

@@ -5,10 +5,6 @@ namespace Entities
 {
     public class Employees
     {
-        public Employees()
-        {
-        }
-
         public virtual int EmployeeID { get; set; }
 
         public virtual ICollection<Orders> Orders

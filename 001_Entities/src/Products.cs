@@ -5,10 +5,6 @@ namespace Entities
 {
     public class Products
     {
-        public Products()
-        {
-        }
-
         public virtual int ProductID { get; set; }
 
         public virtual ICollection<Order_Details> Order_Details

@@ -5,10 +5,6 @@ namespace Entities
 {
     public class Shippers
     {
-        public Shippers()
-        {
-        }
-
         public virtual int ShipperID { get; set; }
 
         public virtual ICollection<Orders> Orders

@@ -2,10 +2,6 @@ namespace Entities
 {
     public class Territories
     {
-        public Territories()
-        {
-        }
-
         public virtual string TerritoryID { get; set; }
 
         public virtual int RegionID

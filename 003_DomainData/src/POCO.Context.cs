@@ -1,7 +1,7 @@
 namespace DomainData
 {
-    using System.Data.Objects;
-    using System.Data.EntityClient;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.EntityClient;
     
     /// <summary>
     /// One context per unit of work: it tracks every entity it materializes until disposed.
